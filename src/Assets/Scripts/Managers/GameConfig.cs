@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class GameConfig
+{
+    public static int LevelToOpen;
+
+    public static int LevelIndex;
+}
