@@ -12,6 +12,7 @@ public class FirebaseManager : MonoBehaviour
     {
         SetDefaults();
         FetchDataAsync();
+        SetFirebaseValues();
     }
 
     static void SetDefaults()
