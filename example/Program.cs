@@ -56,8 +56,9 @@ public static class Program
     /// <summary>What a UI button does: a public method of a live scene script, found by its type or its object's name.</summary>
     static void Call(string target, string method, string argument)
     {
-        var script = Host.Live<MonoBehaviour>().First(b =>
-            b.GetType().GetMethod(method) != null && (b.GetType().Name == target || b.name == target));
+        var script = Host.Live<MonoBehaviour>().FirstOrDefault(b =>
+            b.GetType().GetMethod(method) != null && (b.GetType().Name == target || b.name == target))
+            ?? throw new ArgumentException($"no live script {target} with a method {method}");
         var call = script.GetType().GetMethod(method);
         call.Invoke(script, call.GetParameters()
             .Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
