@@ -9,13 +9,13 @@ using UnityEngine;
 
 public class MoPubBase
 {
-    public enum AdPosition { TopCenter, Centered, BottomCenter }
+    public enum AdPosition { BottomCenter }
     public enum RewardedNetwork { Facebook, AdMob, AppLovin, IronSource, Vungle }
     public enum AdvancedBidder { Facebook }
 
     public static class Consent
     {
-        public enum Status { Unknown, Denied, DoNotTrack, PotentialWhitelist, Consented }
+        public enum Status { Unknown, Consented }
     }
 
     public class SdkConfiguration

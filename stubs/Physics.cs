@@ -10,16 +10,14 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112, FreezeAll = 126
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float drag, angularDrag = 0.05f, mass = 1f;
-        public bool useGravity = true, isKinematic;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
         internal Vector3 force;
 
@@ -62,7 +60,7 @@ namespace UnityEngine
         {
             foreach (var body in Host.Live<Rigidbody>().Where(b => !b.isKinematic))
             {
-                Vector3 v = body.velocity + body.force / body.mass * dt + (body.useGravity ? gravity * dt : Vector3.zero);
+                Vector3 v = body.velocity + body.force / body.mass * dt + gravity * dt;
                 v *= Mathf.Clamp01(1 - body.drag * dt);
                 if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
                 if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;

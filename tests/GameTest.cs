@@ -61,7 +61,7 @@ public abstract class GameTest : IDisposable
     protected static Vector3 Hole => PlayerController.Instance.hole.position;
     protected static bool Open(string popup) => Host.Live<Transform>().Any(t => t.name == popup);
     protected static void Near(Vector3 expected, Vector3 actual) =>
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
+        Assert.True((expected - actual).magnitude < 0.01f, $"expected {expected}, got {actual}");
     protected static bool Logged(string text) => Host.Log.Any(l => l != null && l.Contains(text));
 
     /// <summary>Presses in the lower half of the screen, which starts the game.</summary>
