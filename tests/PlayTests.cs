@@ -164,6 +164,7 @@ public class PlayTests : GameTest
         ClearSubLevel();
         Run(3);
         DropSaveBrick();
+        Assert.True(Open("gameOverPopup"));
         Play("call ClickListener onWatchAdClicked", "run 4");
         Assert.Equal(1, GameConfig.LevelIndex);
         Assert.Equal(14.174f - 0.84f, Hole.z, 2);
