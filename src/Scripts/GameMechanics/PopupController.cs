@@ -32,8 +32,7 @@ public class PopupController : MonoBehaviour
 
     public void close()
     {
-        _popup.SetActive(false);
-        fade.gameObject.SetActive(false);
+        hide(_popup);
     }
 
     public void popIn()
@@ -55,7 +54,7 @@ public class PopupController : MonoBehaviour
         fade.changeAlpha(FadeAlpha);
     }
 
-    IEnumerator scale(GameObject popup, float from, float to, bool hide)
+    IEnumerator scale(GameObject popup, float from, float to, bool hideAtEnd)
     {
         for (float t = 0; t < animtime; t += Time.deltaTime)
         {
@@ -65,10 +64,13 @@ public class PopupController : MonoBehaviour
 
         popup.transform.localScale = Vector3.one * to;
 
-        if (hide)
-        {
-            popup.SetActive(false);
-            fade.gameObject.SetActive(false);
-        }
+        if (hideAtEnd)
+            hide(popup);
+    }
+
+    void hide(GameObject popup)
+    {
+        popup.SetActive(false);
+        fade.gameObject.SetActive(false);
     }
 }
