@@ -107,6 +107,7 @@ public static class GameScene
 
         var player = Add<PlayerController>("Player");
         player.hole = Obj("Hole", player.transform).transform;
+        player.hole.localPosition = new Vector3(0, 0, -0.84144384f); // where handleNewGame starts it: first level's z less Offset
         player.right = Obj("HoleRight", player.hole).transform;
         player.right.localPosition = new Vector3(0.35f, 0, 0);
         player.gravityDetector = Trigger("HoleTrigger", player.hole, new Vector3(0.6f, 0.6f, 0.6f));

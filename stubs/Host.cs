@@ -63,7 +63,7 @@ namespace UnityEngine
             _keys = new HashSet<KeyCode>();
 
             foreach (var behaviour in Live<MonoBehaviour>().Where(b => !b.started).ToList())
-                if (Alive(behaviour))
+                if (Alive(behaviour) && !Doomed(behaviour))
                 {
                     behaviour.started = true;
                     Call(behaviour, "Start");
@@ -144,6 +144,15 @@ namespace UnityEngine
                 .Where(c => !(c is Behaviour b) || b.enabled);
 
         internal static bool Alive(Component c) => c != null && c.gameObject.activeInHierarchy;
+
+        // Destroyed in its Awake (or before its first frame): it goes at the frame's end without a Start or Update.
+        static bool Doomed(Component c)
+        {
+            for (var t = c.transform; !(t is null); t = t._parent)
+                if (doomed.Contains(t.gameObject))
+                    return true;
+            return doomed.Contains(c);
+        }
 
         internal static void Wake(MonoBehaviour behaviour)
         {

@@ -1,4 +1,6 @@
 // Jobs 1 to 7: start, drag, swallow, next sub-level, win, game over and skip, played through typed input.
+using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -65,6 +67,23 @@ public class PlayTests : GameTest
         Assert.Equal(4, CurrentLevel.killBricks.Count);
         Assert.Equal(0.2f, ProgressBar.Instance.fills[0].fillAmount, 3);
         Assert.Null(Host.Live<Drop>().FirstOrDefault());
+    }
+
+    [Fact]
+    public void KillBrickWithinTheHolesReachOfTheCentreStaysUntilTheHoleIsDraggedThere()
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "centre.txt");
+        File.WriteAllText(file, "B,0.3@0.3@0.3,0@0.15@-0.3,0,0;B,0.3@0.3@0.3,1@0.15@2,0,0;");
+        try { Start("{\"level_order\": \"1|centre\"}"); } finally { File.Delete(file); }
+        Run(1.5f);
+        Assert.Equal(2, CurrentLevel.killBricks.Count);
+
+        var brick = CurrentLevel.killBricks.First(b => b.transform.position.x < 0.5f);
+        Press();
+        DragTo(0, brick.transform.position.z);
+        Run(2);
+        Assert.True(brick == null);
+        Assert.Single(CurrentLevel.killBricks);
     }
 
     [Fact]

@@ -55,6 +55,11 @@ public class ServiceTests : GameTest
         Assert.Equal(MoPubBase.Consent.Status.Consented, MoPubAndroid.CurrentConsentStatus);
         Assert.True(AdManager.instance.isRewardedReady());
         Assert.True(FB.IsInitialized && FB.AppActivated && FB.Mobile.AutoLogAppEvents);
+
+        // A reload keeps the first AdManager; the scene's new one goes without starting the SDK again.
+        Host.LoadScene("Game");
+        Play("run 3");
+        Assert.Single(Host.Log, l => l.StartsWith("MoPub SDK started"));
     }
 
     static int Shown => Host.Log.Count(l => l.Contains("INTERSTITIAL SUCCESS"));
