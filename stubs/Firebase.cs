@@ -1,7 +1,7 @@
 // Stand-in for the Firebase Unity SDK (Remote Config and Analytics), with no network. The "server" is the JSON
-// object of string values in the file that REMOTE_CONFIG_FILE names: a fetch reads it, and fails when there is
-// none, so the defaults stand. Fetched values that are activated take effect from the next scene load on, as
-// the real fetch finishes only after the scene's scripts have read their values. Analytics events are printed.
+// object of string values in the file that REMOTE_CONFIG_FILE names: a fetch reads it when it finishes, at the end
+// of the frame it was started in, and fails when there is none, so the defaults stand. ContinueWithOnMainThread's
+// continuation runs then, on the main thread; activated values are read at once. Analytics events are printed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,15 @@ namespace Firebase.Analytics
     }
 }
 
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static void ContinueWithOnMainThread(this Firebase.RemoteConfig.FetchTask task, Action<Firebase.RemoteConfig.FetchTask> continuation) =>
+            task.continuation = continuation;
+    }
+}
+
 namespace Firebase.RemoteConfig
 {
     public enum LastFetchStatus { Success, Failure, Pending }
@@ -45,25 +54,26 @@ namespace Firebase.RemoteConfig
         public string StringValue { get; internal set; }
     }
 
-    /// <summary>What FetchAsync hands back; ContinueWith runs once the fetch is over, which here is at once.</summary>
+    /// <summary>What FetchAsync hands back: a fetch that finishes at the end of the frame.</summary>
     public sealed class FetchTask
     {
-        public void ContinueWith(Action<FetchTask> continuation) => continuation(this);
+        internal Action<FetchTask> continuation;
     }
 
     public static class FirebaseRemoteConfig
     {
         static Dictionary<string, string> _defaults = new Dictionary<string, string>();
-        static Dictionary<string, string> _fetched, _activating, _active = new Dictionary<string, string>();
-        static int _activatedAtLoad;
+        static Dictionary<string, string> _fetched, _active = new Dictionary<string, string>();
+        static readonly List<FetchTask> Fetching = new List<FetchTask>();
 
         public static ConfigInfo Info { get; private set; } = new ConfigInfo();
 
         internal static void Reset()
         {
             _defaults = new Dictionary<string, string>();
-            _fetched = _activating = null;
+            _fetched = null;
             _active = new Dictionary<string, string>();
+            Fetching.Clear();
             Info = new ConfigInfo();
         }
 
@@ -75,42 +85,43 @@ namespace Firebase.RemoteConfig
 
         public static FetchTask FetchAsync(TimeSpan cacheExpiration)
         {
-            string file = Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
-            if (File.Exists(file))
+            var task = new FetchTask();
+            Fetching.Add(task);
+            return task;
+        }
+
+        /// <summary>The host's frame end: the fetches started so far finish, and their continuations run.</summary>
+        internal static void FinishFetches()
+        {
+            foreach (var task in Fetching.ToArray())
             {
-                _fetched = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file));
-                Info.LastFetchStatus = LastFetchStatus.Success;
+                Fetching.Remove(task);
+                string file = Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
+                if (File.Exists(file))
+                {
+                    _fetched = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file));
+                    Info.LastFetchStatus = LastFetchStatus.Success;
+                }
+                else
+                {
+                    Info.LastFetchStatus = LastFetchStatus.Failure;
+                    Info.LastFetchFailureReason = FetchFailureReason.Error;
+                }
+                task.continuation?.Invoke(task);
             }
-            else
-            {
-                Info.LastFetchStatus = LastFetchStatus.Failure;
-                Info.LastFetchFailureReason = FetchFailureReason.Error;
-            }
-            return new FetchTask();
         }
 
         public static bool ActivateFetched()
         {
             if (_fetched == null)
                 return false;
-            Promote();
-            _activating = _fetched;
-            _activatedAtLoad = Host.Loads;
+            _active = _fetched;
+            _fetched = null;
             return true;
-        }
-
-        static void Promote()
-        {
-            if (_activating != null && Host.Loads > _activatedAtLoad)
-            {
-                _active = _activating;
-                _activating = null;
-            }
         }
 
         public static ConfigValue GetValue(string key)
         {
-            Promote();
             if (!_active.TryGetValue(key, out string value))
                 _defaults.TryGetValue(key, out value);
             return new ConfigValue { StringValue = value ?? "" };

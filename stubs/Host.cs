@@ -1,6 +1,7 @@
 // The host side of the Unity stand-in: what the editor and the player loop would do. It registers a scene's
-// builder by name and loads it, runs frames (Start, physics, Update, coroutines, Invoke, destruction, scene loads),
-// and takes the mouse, keys and screen from the program that drives it (example/ and the tests).
+// builder by name and loads it, runs frames (Start, physics, Update, coroutines, Invoke, destruction, finished
+// remote config fetches, scene loads), and takes the mouse, keys and screen from the program that drives it
+// (example/ and the tests).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,6 +95,7 @@ namespace UnityEngine
                     component.gameObject.components.Remove(component);
                 }
             doomed.Clear();
+            FirebaseRemoteConfig.FinishFetches();
             if (pendingScene != null)
                 LoadScene(pendingScene);
         }

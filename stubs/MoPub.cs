@@ -1,7 +1,8 @@
 // Stand-in for the MoPub Unity SDK (MoPubManager's events, MoPubBase's types, MoPubAndroid): no ad server. The SDK
 // starts at once; a request loads at once and raises its loaded event, or, when MOPUB_NO_FILL=1, interstitial and
 // rewarded requests fail with no fill. Showing an interstitial raises shown, then dismissed (clicked between them
-// when MOPUB_CLICK=1); showing a rewarded video raises shown, reward received, closed.
+// when MOPUB_CLICK=1); showing a rewarded video raises shown, reward received, closed. GDPR applies to the player
+// when MOPUB_GDPR=1; consent stays unknown until it is granted.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -60,9 +61,9 @@ public class MoPubAndroid : MoPubBase
     static bool NoFill => Environment.GetEnvironmentVariable("MOPUB_NO_FILL") == "1";
 
     public static Consent.Status CurrentConsentStatus { get; private set; }
-    public static bool CanCollectPersonalInfo => CurrentConsentStatus == Consent.Status.Consented;
-    public static bool ShouldShowConsentDialog => false;
-    public static bool? IsGdprApplicable => false;
+    public static bool CanCollectPersonalInfo => IsGdprApplicable == false || CurrentConsentStatus == Consent.Status.Consented;
+    public static bool ShouldShowConsentDialog => IsGdprApplicable == true && CurrentConsentStatus == Consent.Status.Unknown;
+    public static bool? IsGdprApplicable => Environment.GetEnvironmentVariable("MOPUB_GDPR") == "1";
 
     internal static void Reset()
     {

@@ -2,9 +2,11 @@
 // launched anew: the engine and SDK stand-ins reset, the game's static fields back to their first values,
 // and its own PlayerPrefs and remote config files.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Firebase.RemoteConfig;
 using UnityEngine;
 using Xunit;
 
@@ -21,12 +23,13 @@ public abstract class GameTest : IDisposable
     const float AcrossPerPixel = 0.0012954f, UpPerPixel = 0.0018864f;
 
     readonly string _folder = Directory.CreateTempSubdirectory("colorhole").FullName;
+    readonly CultureInfo _culture = CultureInfo.CurrentCulture;
 
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(_folder, "prefs.json"));
         Environment.SetEnvironmentVariable("REMOTE_CONFIG_FILE", Path.Combine(_folder, "remote.json"));
-        foreach (var setting in new[] { "MOPUB_NO_FILL", "MOPUB_CLICK", "UNITY_PLATFORM", "UNITY_OFFLINE" })
+        foreach (var setting in new[] { "MOPUB_NO_FILL", "MOPUB_CLICK", "MOPUB_GDPR", "UNITY_PLATFORM", "UNITY_OFFLINE" })
             Environment.SetEnvironmentVariable(setting, null);
         Host.Reset();
         foreach (var (field, value) in FirstValues)
@@ -34,7 +37,23 @@ public abstract class GameTest : IDisposable
         GameScene.Register();
     }
 
-    public void Dispose() => Directory.Delete(_folder, true);
+    public void Dispose()
+    {
+        CultureInfo.CurrentCulture = _culture;
+        Directory.Delete(_folder, true);
+    }
+
+    /// <summary>As on a device whose locale writes decimals with a comma and groups thousands with a dot.</summary>
+    protected static void UseCommaDecimals()
+    {
+        var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        culture.NumberFormat.NumberDecimalSeparator = ",";
+        culture.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = culture;
+    }
+
+    protected static void WriteRemoteConfig(string values) =>
+        File.WriteAllText(Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE"), values);
 
     /// <summary>Starts the game; remote config values, when given, are fetched at a first start and active at this one.</summary>
     protected static void Start(string remoteConfig = null, int level = 0)
@@ -42,8 +61,9 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.SetInt("level", level);
         if (remoteConfig != null)
         {
-            File.WriteAllText(Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE"), remoteConfig);
+            WriteRemoteConfig(remoteConfig);
             Host.LoadScene("Game");
+            FirebaseRemoteConfig.FinishFetches();
         }
         Host.LoadScene("Game");
         Play("run 3");

@@ -33,7 +33,7 @@ public class MenuTests : GameTest
         Play("call StarSelector clicked 4", "call RateUs onRateClicked");
         var stars = RateUs.instance.stars;
         Assert.Equal(new[] { "full", "full", "full", "full", "empty" }, Array.ConvertAll(stars.stars, s => s.sprite.name));
-        Assert.True(Logged("OpenURL market://details?q=pname:com.colorhole.game/"));
+        Assert.True(Logged("OpenURL market://details?id=com.colorhole.game"));
         Assert.Equal("1.0.2", PlayerPrefs.GetString("version", ""));
         Assert.Equal(Today + 7, PlayerPrefs.GetInt("rate_day", 0));
         Run(0.4f);

@@ -11,6 +11,7 @@ public class PlayTests : GameTest
     [Fact]
     public void StartBuildsTheSavedLevelsSubLevelsWithThemeAndProgressBar()
     {
+        UseCommaDecimals(); // level files write 0.15 on any device
         Start(level: 1);
 
         // Level 1 of the default order is "4,5": each file on its own platform.
@@ -18,6 +19,11 @@ public class PlayTests : GameTest
         Assert.Equal(2, levels.Length);
         Assert.Equal(new[] { 4, 5 }, levels.Select(l => l.GetComponentsInChildren<Brick>().Count(b => b.gameObject.layer == 9)));
         Assert.All(levels[0].GetComponentsInChildren<Brick>(), b => Assert.Equal(b.type == ObjectType.Kill ? 9 : 10, b.gameObject.layer));
+        // The next sub-level, not yet enabled, holds its bricks in the lists of their kind.
+        Assert.Equal(5, levels[1].killBricks.Count);
+        Assert.All(levels[1].killBricks, b => Assert.Equal(ObjectType.Kill, b.type));
+        Assert.All(levels[1].saveBricks, b => Assert.Equal(ObjectType.Save, b.type));
+        Assert.NotEmpty(levels[1].saveBricks);
         Assert.Equal(14.174f, levels[1].transform.position.z - levels[0].transform.position.z, 3);
         Assert.Equal(0.15f, levels[0].GetComponentsInChildren<Brick>()[0].transform.position.y, 3);
 
@@ -28,6 +34,9 @@ public class PlayTests : GameTest
         Assert.Equal(-0.84f, Hole.z, 2);
         Assert.Equal(new Vector3(0, 2.9f, -2.3f), Camera.main.transform.position);
         Assert.Empty(Host.Errors);
+
+        // A brick that no level file colours is a kill brick unless its name marks it save.
+        Assert.Equal(9, UnityEngine.Object.Instantiate(levels[0].shapes[0]).layer);
     }
 
     [Fact]

@@ -21,13 +21,20 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void FetchedValuesReachTheGameFromTheNextScene()
+    public void FetchedValuesReachTheGameWhenTheFetchEndsAndItsLevelsFromTheNextScene()
     {
-        Start("{\"interstitial_cooldown\": \"45\", \"ad_interval_change\": \"5\", \"max_interstitial_cooldown\": \"50\","
-            + " \"reset_interstitial_cooldown_at_max\": \"off\", \"level_order\": \"1|6,7,8\"}");
+        UseCommaDecimals(); // remote values write 2.5 on any device
+        WriteRemoteConfig("{\"interstitial_cooldown\": \"45\", \"ad_interval_change\": \"2.5\", \"max_interstitial_cooldown\": \"50\","
+            + " \"reset_interstitial_cooldown_at_max\": \"off\", \"level_order\": \"1|6,7,8\", \"admins\": \"standin-device-0001\"}");
+        Start();
         Assert.Equal(LastFetchStatus.Success, FirebaseRemoteConfig.Info.LastFetchStatus);
-        Assert.Equal((45f, 5f, 50f, false), (AdManager.interstitialCooldown, AdManager.adIntervalChange, AdManager.maxCooldown, AdManager.resetCooldown));
+        Assert.Equal((45f, 2.5f, 50f, false), (AdManager.interstitialCooldown, AdManager.adIntervalChange, AdManager.maxCooldown, AdManager.resetCooldown));
+        Assert.True(AdminMenu.Admin);
         Assert.Equal("1|6,7,8", PlayerPrefsManager.GetLevelOrder());
+        Assert.Equal(2, GameController.instance.levels.Length);
+
+        Host.LoadScene("Game");
+        Play("run 3");
         Assert.Equal(3, GameController.instance.levels.Length);
     }
 
@@ -60,6 +67,16 @@ public class ServiceTests : GameTest
         Host.LoadScene("Game");
         Play("run 3");
         Assert.Single(Host.Log, l => l.StartsWith("MoPub SDK started"));
+    }
+
+    [Fact]
+    public void WhereGdprAppliesConsentIsNotGrantedForThePlayer()
+    {
+        Environment.SetEnvironmentVariable("MOPUB_GDPR", "1");
+        Start();
+        Assert.Equal(MoPubBase.Consent.Status.Unknown, MoPubAndroid.CurrentConsentStatus);
+        Assert.False(MoPubAndroid.CanCollectPersonalInfo);
+        Assert.True(AdManager.instance.isRewardedReady());
     }
 
     static int Shown => Host.Log.Count(l => l.Contains("INTERSTITIAL SUCCESS"));

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Level : MonoBehaviour
 {
@@ -72,12 +73,12 @@ public class Level : MonoBehaviour
 
             var scaleD = info[1].Split('@');
             var posD = info[2].Split('@');
-            Vector3 pos = new Vector3(float.Parse(posD[0]), float.Parse(posD[1]), float.Parse(posD[2]));
-            Vector3 scale = new Vector3(float.Parse(scaleD[0]), float.Parse(scaleD[1]), float.Parse(scaleD[2]));
+            Vector3 pos = new Vector3(float.Parse(posD[0], CultureInfo.InvariantCulture), float.Parse(posD[1], CultureInfo.InvariantCulture), float.Parse(posD[2], CultureInfo.InvariantCulture));
+            Vector3 scale = new Vector3(float.Parse(scaleD[0], CultureInfo.InvariantCulture), float.Parse(scaleD[1], CultureInfo.InvariantCulture), float.Parse(scaleD[2], CultureInfo.InvariantCulture));
             int value = GetShapeIndex(info[0]);
             GameObject obj = Instantiate(shapes[value], transform);
             obj.transform.localPosition = pos;
-            obj.transform.rotation = Quaternion.Euler(0, float.Parse(info[3]), 0);
+            obj.transform.rotation = Quaternion.Euler(0, float.Parse(info[3], CultureInfo.InvariantCulture), 0);
             obj.transform.localScale = scale;
             var cal = -transform.position.y + obj.transform.position.y;
             if (cal < distFromCenterY)
@@ -94,14 +95,14 @@ public class Level : MonoBehaviour
                 brick.gameObject.layer = 10;
                 brick.GetComponent<ThemedObject>().color = ObjectColor.SaveColor;
 
-                killBricks.Add(brick);
+                saveBricks.Add(brick);
             }
             else
             {
                 brick.type = ObjectType.Kill;
                 brick.gameObject.layer = 9;
                 brick.GetComponent<ThemedObject>().color = ObjectColor.KillColor;
-                saveBricks.Add(brick);
+                killBricks.Add(brick);
             }
         }
         var pos2 = transform.position;
@@ -169,7 +170,7 @@ public class Level : MonoBehaviour
                 lowestBrick = brick.transform;
                 continue;
             }
-            var dist = transform.position.y - lowestBrick.transform.position.y;
+            var dist = transform.position.y - brick.transform.position.y;
             Debug.Log(dist);
             if (dist < lowestDistance)
             {

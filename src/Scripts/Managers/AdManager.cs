@@ -116,7 +116,8 @@ public class AdManager : MonoBehaviour
 
     private void SdkInitialized()
     {
-        MoPubAndroid.PartnerApi.GrantConsent();
+        if (MoPubAndroid.IsGdprApplicable == false)
+            MoPubAndroid.PartnerApi.GrantConsent();
 
         UpdateConsentValues();
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Firebase;
 using Firebase.Analytics;
+using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using Firebase.Unity.Editor;
 using UnityEngine;
@@ -54,7 +56,7 @@ public class FirebaseManager : MonoBehaviour
         // FetchAsync only fetches new data if the current data is older than the provided
         // timespan.  Otherwise it assumes the data is "recent enough", and does nothing.
         // The timespan is set to zero, so that changes in the console always show up immediately.
-        FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWith(task => {
+        FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWithOnMainThread(task => {
 
 
             ConfigInfo info = FirebaseRemoteConfig.Info;
@@ -62,6 +64,7 @@ public class FirebaseManager : MonoBehaviour
             {
                 case LastFetchStatus.Success:
                     FirebaseRemoteConfig.ActivateFetched();
+                    SetFirebaseValues();
                     Debug.Log("Fetch is completed.");
                     break;
                 case LastFetchStatus.Failure:
@@ -107,12 +110,12 @@ public class FirebaseManager : MonoBehaviour
     static void SetAdInterval()
     {
         float defaultAdInterval = 0;
-        AdManager.defaultAdInterval = (float.TryParse(GetValue("interstitial_cooldown"), out defaultAdInterval)) ? defaultAdInterval : 30;
+        AdManager.defaultAdInterval = (float.TryParse(GetValue("interstitial_cooldown"), NumberStyles.Float, CultureInfo.InvariantCulture, out defaultAdInterval)) ? defaultAdInterval : 30;
 
         float adIntervalChange = 0;
-        AdManager.adIntervalChange = (float.TryParse(GetValue("ad_interval_change"), out adIntervalChange)) ? adIntervalChange : 0;
+        AdManager.adIntervalChange = (float.TryParse(GetValue("ad_interval_change"), NumberStyles.Float, CultureInfo.InvariantCulture, out adIntervalChange)) ? adIntervalChange : 0;
         float maxCool = 0;
-        AdManager.maxCooldown = float.TryParse(GetValue("max_interstitial_cooldown"), out maxCool) ? maxCool : 60;
+        AdManager.maxCooldown = float.TryParse(GetValue("max_interstitial_cooldown"), NumberStyles.Float, CultureInfo.InvariantCulture, out maxCool) ? maxCool : 60;
 
         AdManager.resetCooldown = GetValue("reset_interstitial_cooldown_at_max").ToLower() == "true" || GetValue("reset_interstitial_cooldown_at_max").ToLower() == "on";
 

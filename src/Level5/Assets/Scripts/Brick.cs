@@ -31,7 +31,7 @@ public class Brick : MonoBehaviour
         ThemedObject t = GetComponent<ThemedObject>();
         
 
-        if (!name.Contains("save"))
+        if (name.Contains("save"))
         {
             gameObject.layer = 10;
             t.color = ObjectColor.SaveColor;
