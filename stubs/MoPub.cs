@@ -29,7 +29,7 @@ public class MoPubBase
 
 public static class MoPubManager
 {
-    public static Action<string> OnSdkInitalizedEvent;
+    public static Action<string> OnSdkInitializedEvent;
     public static Action<MoPubBase.Consent.Status, MoPubBase.Consent.Status, bool> OnConsentStatusChangedEvent;
     public static Action OnConsentDialogLoadedEvent, OnConsentDialogShownEvent;
     public static Action<string> OnConsentDialogFailedEvent;
@@ -85,7 +85,7 @@ public class MoPubAndroid : MoPubBase
     public static void InitializeSdk(SdkConfiguration configuration)
     {
         Debug.Log("MoPub SDK started with " + configuration.NetworksToInit.Length + " networks");
-        MoPubManager.OnSdkInitalizedEvent?.Invoke(configuration.AdUnitId);
+        MoPubManager.OnSdkInitializedEvent?.Invoke(configuration.AdUnitId);
     }
 
     public static void LoadBannerPluginsForAdUnits(string[] adUnitIds) { }

@@ -57,7 +57,7 @@ public class AdManager : MonoBehaviour
     void Init()
     {
         #region [SETEVENT HANDLE]
-        MoPubManager.OnSdkInitalizedEvent += OnSdkInitializedEvent;
+        MoPubManager.OnSdkInitializedEvent += OnSdkInitializedEvent;
         MoPubManager.OnConsentStatusChangedEvent += OnConsentStatusChangedEvent;
 
         MoPubManager.OnConsentDialogLoadedEvent += OnConsentDialogLoadedEvent;
