@@ -29,13 +29,13 @@ public class PlayerController : MonoBehaviour
     private bool _inputEnabled;
     private bool _gameStarted;
     private float _holeRange;
-    private Queue _objectQuoe;
+    private Queue _objectQueue;
 
     private static float Range = 0.5f;
 
     void Awake() {
         Instance = this;
-        _objectQuoe = new Queue();
+        _objectQueue = new Queue();
         _touchMultiplier = TouchConstant / Screen.height;
     }
 
@@ -68,11 +68,11 @@ public class PlayerController : MonoBehaviour
         int iteration = 0;
         while(true){
 
-            if(_objectQuoe.Count > 0) {
+            if(_objectQueue.Count > 0) {
 
                 iteration++;
 
-            GameObject obj = (GameObject)_objectQuoe.Dequeue();
+            GameObject obj = (GameObject)_objectQueue.Dequeue();
             obj.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
             obj.layer = obj.layer +3;
 

@@ -21,7 +21,7 @@ public class Level : MonoBehaviour
 
     public Platform platform;
     private float _scale = 0.08f;
-    int[] _dimentions = { 5, 5, 5 };
+    int[] _dimensions = { 5, 5, 5 };
 
     // Use this for initialization
     void Start()
@@ -66,7 +66,7 @@ public class Level : MonoBehaviour
         var dataS = levelData.Split(';');
 
         float distFromCenterY = 999;
-        float orginalScale = 0;
+        float originalScale = 0;
         for (var i = 0; i < dataS.Length - 1; i++)
         {
             var info = dataS[i].Split(',');
@@ -84,7 +84,7 @@ public class Level : MonoBehaviour
             if (cal < distFromCenterY)
             {
                 distFromCenterY = cal;
-                orginalScale = obj.transform.lossyScale.y;
+                originalScale = obj.transform.lossyScale.y;
             }
 
             obj.layer = info[4] == "0" ? 9 : 10;
@@ -107,7 +107,7 @@ public class Level : MonoBehaviour
         }
         var pos2 = transform.position;
 
-        pos2.y = -distFromCenterY + 0.5f * orginalScale;
+        pos2.y = -distFromCenterY + 0.5f * originalScale;
 
         transform.position = pos2;
     }
