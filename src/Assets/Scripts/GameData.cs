@@ -9,7 +9,7 @@ public class GameData : MonoBehaviour
     static string DATA = "1-1,1-2,1-3|1-1|1-1|1-1|1-1|1-1";
 
     static string FIRST;
-    static string[] array;
+    static string[] levels;
 
     void Awake()
     {
@@ -26,11 +26,11 @@ public class GameData : MonoBehaviour
         
         FIRST = lv[0];
 
-        array = new string[lv.Length-1];
+        levels = new string[lv.Length-1];
 
         for (int i = 1; i < lv.Length; i++)
         {
-             array[i-1] = lv[i];
+             levels[i-1] = lv[i];
         }
     }
 
@@ -40,11 +40,9 @@ public class GameData : MonoBehaviour
             return "1-1";
         }
 
-        int index = (level % array.Length);
+        int index = (level % levels.Length);
 
-        string s = array[index];
-
-        return s;
+        return levels[index];
     }
 
     static void SetData(string data) {

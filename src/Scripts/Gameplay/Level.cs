@@ -63,13 +63,13 @@ public class Level : MonoBehaviour
         saveBricks = new List<Brick>();
         killBricks = new List<Brick>();
 
-        var dataS = levelData.Split(';');
+        var records = levelData.Split(';');
 
         float distFromCenterY = 999;
         float originalScale = 0;
-        for (var i = 0; i < dataS.Length - 1; i++)
+        for (var i = 0; i < records.Length - 1; i++)
         {
-            var info = dataS[i].Split(',');
+            var info = records[i].Split(',');
 
             var scaleD = info[1].Split('@');
             var posD = info[2].Split('@');
@@ -80,10 +80,10 @@ public class Level : MonoBehaviour
             obj.transform.localPosition = pos;
             obj.transform.rotation = Quaternion.Euler(0, float.Parse(info[3], CultureInfo.InvariantCulture), 0);
             obj.transform.localScale = scale;
-            var cal = -transform.position.y + obj.transform.position.y;
-            if (cal < distFromCenterY)
+            var distY = -transform.position.y + obj.transform.position.y;
+            if (distY < distFromCenterY)
             {
-                distFromCenterY = cal;
+                distFromCenterY = distY;
                 originalScale = obj.transform.lossyScale.y;
             }
 
