@@ -131,8 +131,6 @@ public class FirebaseManager : MonoBehaviour
         var modifyV = GetValue("modify_version").Split('.');
         var actualV = Application.version.Split('.');
 
-        int tempVersion;
-
         int remoteVersion = 0;
 
         int modifyVersion = 0;
@@ -141,21 +139,17 @@ public class FirebaseManager : MonoBehaviour
 
         for (int i = remoteV.Length - 1; i >= 0; i--)
         {
-            tempVersion = remoteV[i].ToInt("last version");
-            remoteVersion += tempVersion * (10.ToPowerOf(remoteV.Length - 1 - i));
+            remoteVersion += remoteV[i].ToInt("last version") * (10.ToPowerOf(remoteV.Length - 1 - i));
         }
 
         for (int i = modifyV.Length - 1; i >= 0; i--)
         {
-            tempVersion = modifyV[i].ToInt("modify version");
-
-            modifyVersion += tempVersion * (10.ToPowerOf(modifyV.Length - 1 - i));
+            modifyVersion += modifyV[i].ToInt("modify version") * (10.ToPowerOf(modifyV.Length - 1 - i));
         }
 
         for (int i = actualV.Length - 1; i >= 0; i--)
         {
-            tempVersion = actualV[i].ToInt("actual version");
-            actualVersion += tempVersion * (10.ToPowerOf(modifyV.Length - 1 - i));
+            actualVersion += actualV[i].ToInt("actual version") * (10.ToPowerOf(modifyV.Length - 1 - i));
         }
 
         if (remoteVersion == actualVersion || modifyVersion <= actualVersion)

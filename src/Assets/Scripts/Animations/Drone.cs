@@ -42,10 +42,8 @@ public class Drone : MonoBehaviour
 
     void flyToLevel() {
 
-        Vector3 e = _level.transform.parent.position + FlyOffset;
-
         Move m = new Move(camera);
-        m.obj.endPosition = e;
+        m.obj.endPosition = _level.transform.parent.position + FlyOffset;
         m.animTime = 1.8f;
         m.moveType = MoveType.WORLD;
         m.run();
