@@ -222,7 +222,7 @@ public class PlayerController : MonoBehaviour
 
         m1.resetStartValues = true;
         m1.moveType = MoveType.WORLD;
-        m1.animTime = 1.8f;
+        m1.animTime = Constants.flyTime;
         m1.obj.endPosition.z = _level.transform.position.z -Offset;
         m1.obj.endPosition.x = 0;
 

@@ -44,7 +44,7 @@ public class Drone : MonoBehaviour
 
         Move m = new Move(camera);
         m.obj.endPosition = _level.transform.parent.position + FlyOffset;
-        m.animTime = 1.8f;
+        m.animTime = Constants.flyTime;
         m.moveType = MoveType.WORLD;
         m.run();
     }
