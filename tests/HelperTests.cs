@@ -1,4 +1,4 @@
-// Job 14: the helpers, each as the game calls it.
+// The helpers, each as the game calls it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

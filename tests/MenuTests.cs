@@ -1,4 +1,4 @@
-// Jobs 8, 9, 10 and 13: settings, rate us, admin and the back button, played through typed input.
+// Settings, rate us, admin and the back button, played through typed input.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 1 to 7: start, drag, swallow, next sub-level, win, game over and skip, played through typed input.
+// Start, drag, swallow, next sub-level, win, game over and skip, played through typed input.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 11 and 12: remote config, ads and analytics, with the stand-ins' files and settings.
+// Remote config, ads and analytics, with the stand-ins' files and settings.
 using System;
 using System.Linq;
 using Facebook.Unity;
